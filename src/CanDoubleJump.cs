@@ -11,7 +11,8 @@ public class CanDoubleJump : MonoBehaviour
     Rigidbody rb;
     float movementX;
     float movementY;
-    float movementUp;
+    // The jump is the car's one-shot jump force, which CarController applies in FixedUpdate.
+    float movementUp { set { GetComponent<CarController>().movementUp = value; } }
     float currentSpeed;
     float distToGround;
     bool canDoubleJump;

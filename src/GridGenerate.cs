@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Grid settings only; nothing here builds the grid.
+/// Builds the floor grid once when it starts: colLength by rowLength copies of prefab, x_space and
+/// z_space apart, laid out from this object's position.
 /// </summary>
 public class GridGenerate : MonoBehaviour
 {
@@ -11,4 +12,12 @@ public class GridGenerate : MonoBehaviour
     public float z_space = 0;
     public GameObject prefab;
     private bool GridIsCreated = false;
+
+    void Start()
+    {
+        for (int col = 0; col < colLength; col++)
+            for (int row = 0; row < rowLength; row++)
+                Instantiate(prefab, transform.position + new Vector3(col * x_space, 0, row * z_space), Quaternion.identity);
+        GridIsCreated = true;
+    }
 }
