@@ -77,7 +77,7 @@ public static class Program
 
     static void Frames(int count)
     {
-        for (int i = 0; i < count && !Application.quitRequested; i++)
+        for (int i = 0; i < count; i++)
             Engine.Step(Frame);
     }
 

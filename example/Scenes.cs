@@ -144,9 +144,8 @@ public static class Scenes
         car.transform.rotation = Quaternion.Euler(0, yaw, 0);
         var body = car.AddComponent<Rigidbody>();
         Box(car, new Vector3(1, 0.5f, 1));
-        var head = Thing(name + " Head", Vector3.zero, parent: car);
-        head.transform.localPosition = new Vector3(0, 0.5f, 0);
-        Thing(name + " Mass Center", Vector3.zero, parent: car).AddComponent<MassCenter>().rb = body;
+        var head = Thing(name + " Head", new Vector3(0, 0.5f, 0), parent: car);
+        Thing(name + " Mass Center", new Vector3(0, -0.2f, 0), parent: car).AddComponent<MassCenter>().rb = body;
         var smoke = Thing(name + " Smoke", Vector3.zero, parent: car).AddComponent<ParticleSystem>();
 
         var camera = Thing(name + " Camera", car.transform.position + car.transform.rotation * new Vector3(0, 2.5f, -6)).AddComponent<Camera>();
@@ -215,17 +214,16 @@ public static class Scenes
         last.wallToPowerUp = Thing("Power-Up Wall", new Vector3(12, 0.5f, 0), "Wall");
         foreach (var (x, z, size) in new[] { (0f, 1.5f, new Vector3(3, 1, 0.5f)), (0f, -1.5f, new Vector3(3, 1, 0.5f)), (-1.5f, 0f, new Vector3(0.5f, 1, 3)), (1.5f, 0f, new Vector3(0.5f, 1, 3)) })
         {
-            var side = Thing("Power-Up Wall Side", Vector3.zero, "Wall", last.wallToPowerUp);
-            side.transform.localPosition = new Vector3(x, 0, z);
-            Box(side, size);
+            Box(Thing("Power-Up Wall Side", new Vector3(x, 0, z), "Wall", last.wallToPowerUp), size);
         }
     }
 
+    /// <summary>An object at the position, which is relative to the parent when there is one.</summary>
     static GameObject Thing(string name, Vector3 position, string tag = "Untagged", GameObject parent = null)
     {
         var thing = new GameObject(name) { tag = tag };
         thing.transform.parent = parent?.transform;
-        thing.transform.position = position;
+        thing.transform.localPosition = position;
         return thing;
     }
 
