@@ -1,2 +1,0 @@
-// The engine keeps static state, so the tests run one at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
