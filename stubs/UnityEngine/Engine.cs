@@ -27,7 +27,7 @@ namespace UnityEngine
             Input.NextFrame();
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
-            var components = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).ToList();
+            var components = Object.FindObjectsOfType<Component>();
             var behaviours = components.OfType<MonoBehaviour>().ToList();
             var bodies = components.OfType<Rigidbody>().ToList();
             Physics.colliders = components.OfType<Collider>().ToList();
@@ -62,13 +62,15 @@ namespace UnityEngine
             return o;
         }
 
-        /// <summary>Destroys every object that is not kept through loads, nor under one that is.</summary>
+        /// <summary>
+        /// Destroys every object that is not kept through loads, nor under one that is; the next
+        /// frame clears them from the list.
+        /// </summary>
         internal static void Unload()
         {
             foreach (var o in objects)
                 if (!Kept(o))
                     o.destroyed = true;
-            objects.RemoveAll(o => o.destroyed);
         }
 
         static bool Kept(GameObject o) => o.kept || (o.transform.parent is not null && Kept(o.transform.parent.gameObject));
