@@ -31,7 +31,7 @@ public class CanBounce : MonoBehaviour
                 // Only the part of the other body's acceleration along the line between centres
                 // adds to the push.
                 var accForce = Vector3.Project(cb.acceleration, dir);
-                bounceF += accForce.magnitude * rb.mass * sprintF;
+                bounceF += accForce.magnitude * otherRb.mass * sprintF;
             }
 
             rb.AddForce(-bounceF * dir.normalized);

@@ -172,8 +172,11 @@ public class CarController : MonoBehaviour
         
         DashIndicator.color = dashIndicatoriginal;
         superPowerUp = false;
-        // Ends the dash forced on by DashEnergyManager during the power-up.
+        // Ends the dash forced on by DashEnergyManager during the power-up, and restores the
+        // walking force and speed cap that move input set to dash values meanwhile.
         GetComponent<DashAndCollisionManager>().isDashing = false;
+        currentAcceleration = rb.mass * (speedFactor);
+        maxAcceleration = maxWalkAcceleration;
     }
     
 }

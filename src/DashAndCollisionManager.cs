@@ -249,8 +249,8 @@ public class DashAndCollisionManager : MonoBehaviour
                 // Widens FOV by 1 per frame toward 60 plus the current speed, capped at 90.
                 playerCam.fieldOfView = ((playerCam.fieldOfView + 1) >= Math.Min(90, 60 + rb.velocity.magnitude)) 
                     ? Math.Min(90, 60 + rb.velocity.magnitude) : playerCam.fieldOfView + 1f;
-                playerCam.focalLength = ((playerCam.focalLength - 1) <= Math.Min(20, 50 - rb.velocity.magnitude))
-                    ? Math.Min(20, 50 - rb.velocity.magnitude) : playerCam.focalLength - 1f;
+                playerCam.focalLength = ((playerCam.focalLength - 1) <= Math.Max(20, 50 - rb.velocity.magnitude))
+                    ? Math.Max(20, 50 - rb.velocity.magnitude) : playerCam.focalLength - 1f;
                 yield return null;
             }
             else{   // normal field of view..

@@ -76,7 +76,7 @@ public class GameControl : MonoBehaviour
                 p.transform.position = originalPos[Random.Range(0, originalPos.Length)];
                 p.GetComponent<Rigidbody>().velocity = Vector3.zero;
                 p.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
-                p.transform.rotation.Set(originalRotation.x, p.transform.rotation.y, originalRotation.z, originalRotation.w);
+                p.transform.rotation = Quaternion.Euler(originalRotation.eulerAngles.x, p.transform.rotation.eulerAngles.y, originalRotation.eulerAngles.z);
             }
         }
         // While the match is over, only restart and escape respond.

@@ -24,9 +24,8 @@ public class TitleHandler : MonoBehaviour
 
     IEnumerator ToPosition()
     {
-        // The loop condition checks the world position, while the move uses anchoredPosition; both
-        // must converge to targetPos for the loop to end.
-        while ((transform.position - targetPos).magnitude > 0.1f)
+        // The loop ends once anchoredPosition, which the move changes, is within 0.1 of targetPos.
+        while (((Vector3)rect.anchoredPosition - targetPos).magnitude > 0.1f)
         {
             // The step is per frame, not scaled by time, so the speed depends on the frame rate.
             rect.anchoredPosition = Vector3.MoveTowards(rect.anchoredPosition, targetPos, speed);

@@ -26,7 +26,7 @@ public class Tutorial1 : MonoBehaviour
     {
         if (begins && player1Score.GetScore() > 10 && player2Score.GetScore() > 10) {
             prompt.SetActive(false);
-            // Sets this every frame after the condition holds, because begins is never cleared.
+            begins = false;
             GetComponent<Tutorial2>().tutorialBegins = true;
         }
     }

@@ -52,9 +52,13 @@ public class Jobs
         Assert.Equal("Level 1", Scene);
         Assert.False(Shown("End Text"));
         Assert.Equal(0, Score("Red").paintedArea);
-        GameObject.Find("Red").transform.position = new Vector3(0, -31, 0);
+        var red = GameObject.Find("Red").transform;
+        red.rotation = Quaternion.Euler(60, 30, 45);
+        red.position = new Vector3(0, -31, 0);
         Frames(1);
         Assert.Equal(1, Position("Red").y);
+        Assert.InRange((red.up - Vector3.up).magnitude, 0, 0.001f);
+        Assert.Equal(30, red.eulerAngles.y, 2);
     }
 
     [Fact]

@@ -99,12 +99,13 @@ public class Rules
         Assert.True(car.superPowerUp);
         var second = GameObject.FindGameObjectWithTag("SuperPowerUp");
         second.transform.position = Position("Red");
-        Run("wait 9.8");
+        Run("red Move 0 1", "red Move 0 0", "wait 9.8");
         Assert.True(second);
         Assert.Equal(car.powerUpIndicator, car.DashIndicator.color);
         Run("wait 0.3");
         Assert.False(car.superPowerUp || Dash("Red").isDashing);
         Assert.Equal(car.dashIndicatoriginal, car.DashIndicator.color);
+        Assert.Equal((car.rb.mass * car.speedFactor, car.maxWalkAcceleration), (car.currentAcceleration, car.maxAcceleration));
     }
 
     [Fact]
