@@ -19,13 +19,14 @@ static class Play
 
     /// <summary>
     /// Level 1 (or another level) with its start countdown over, and the first super power-up
-    /// moved out of the way to a corner.
+    /// moved out of the way to a corner in the frame it spawns, before a car can touch it.
     /// </summary>
     public static void Match(string level = "Level 1")
     {
         Load(level);
-        Run("wait 3.1");
+        Xunit.Assert.True(Until(() => GameObject.FindGameObjectWithTag("SuperPowerUp")));
         GameObject.FindGameObjectWithTag("SuperPowerUp").transform.position = new Vector3(12, 0.3f, 12);
+        Frames(1);
     }
 
     public static void Run(params string[] commands)
