@@ -33,8 +33,6 @@ public class PlayerDashEnergyDisplayer : MonoBehaviour
             transform.position = pos;
         }
 
-        // The float cast prevents integer division; otherwise anything below full energy would
-        // show as empty.
-        dashEnergyCircle.fillAmount = (float)playerDashManager.dashEnergy / playerDashManager.maxEnergy;
+        dashEnergyCircle.fillAmount = playerDashManager.dashEnergy / playerDashManager.maxEnergy;
     }
 }
