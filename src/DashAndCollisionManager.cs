@@ -85,13 +85,11 @@ public class DashAndCollisionManager : MonoBehaviour
 
             smokeEffect.Play();
 
-            var here = this.transform.position;
-            
             // The third argument is a squared distance, so 0.25 paints tiles within 0.5 units.
-            var hmm = FindTargetsWithinRange("ColorGrid", here, 0.25f);
+            var near = FindTargetsWithinRange("ColorGrid", transform.position, 0.25f);
 
-            foreach(var h in hmm){
-                var m = h.GetComponent<MeshRenderer>();
+            foreach(var tile in near){
+                var m = tile.GetComponent<MeshRenderer>();
                 // Tiles taken from the opponent count as covered; any tile not already ours adds
                 // to painted area, including stolen ones.
                 scoreManager.coveredArea += ((m.sharedMaterial == opponentColor) ? 1 : 0);
