@@ -233,11 +233,10 @@ public class DashAndCollisionManager : MonoBehaviour
         return rb.mass * carControl.currentAcceleration ;
     }
 
-    private GameObject FindClosestTargetFrom(String trgt, Vector3 from){
-       var results = GameObject.FindGameObjectsWithTag(trgt) 
+    private GameObject FindClosestTargetFrom(String targetTag, Vector3 from){
+       return GameObject.FindGameObjectsWithTag(targetTag) 
                 .OrderBy(o => (o.transform.position - from).sqrMagnitude) 
                 .FirstOrDefault(); 
-       return results;
     }
 
     private IEnumerator SetFOV(){
