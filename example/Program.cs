@@ -75,7 +75,7 @@ public static class Program
     static bool Number(string word, out float value) =>
         float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value) && float.IsFinite(value);
 
-    static void Frames(int count)
+    public static void Frames(int count)
     {
         for (int i = 0; i < count; i++)
             Engine.Step(Frame);

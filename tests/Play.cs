@@ -35,17 +35,13 @@ static class Play
             Program.Run(command);
     }
 
-    public static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++)
-            Engine.Step(1f / 60);
-    }
+    public static void Frames(int count) => Program.Frames(count);
 
     /// <summary>Runs frames until the condition holds, for at most the given seconds.</summary>
     public static bool Until(Func<bool> condition, float seconds = 5)
     {
         for (int i = 0; i < seconds * 60 && !condition(); i++)
-            Engine.Step(1f / 60);
+            Frames(1);
         return condition();
     }
 
